@@ -17,7 +17,7 @@ with open(ARCHIVO, encoding="utf-8") as f:
 
 def datos(partes):
     """The datos for the path's parts below /wscatgeo/, or None where a key is unknown."""
-    if len(partes) < 1 or partes[0] not in ("mgee", "mgem"):
+    if not partes or partes[0] not in ("mgee", "mgem"):
         return None
     tabla, args = partes[0], partes[1:]
     if len(args) == 2 and args[0] == "buscar":
