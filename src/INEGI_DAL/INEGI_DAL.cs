@@ -30,7 +30,7 @@ namespace INEGI_DAL
                 request.AddHeader("Cache-Control", "no-cache");
                 request.AddHeader("Accept", "application/json");
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                RestResponse<Rootobject> response = client.Execute<Rootobject>(request) as RestResponse<Rootobject>;
+                IRestResponse<Rootobject> response = client.Execute<Rootobject>(request);
 
                 if (response.ErrorException != null)
                 {
@@ -73,7 +73,7 @@ namespace INEGI_DAL
                 request.AddHeader("Cache-Control", "no-cache");
                 request.AddHeader("Accept", "application/json");
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                RestResponse<Rootobject> response = client.Execute<Rootobject>(request) as RestResponse<Rootobject>;
+                IRestResponse<Rootobject> response = client.Execute<Rootobject>(request);
 
                 if (response.ErrorException != null)
                 {
@@ -116,7 +116,7 @@ namespace INEGI_DAL
                 request.AddHeader("Cache-Control", "no-cache");
                 request.AddHeader("Accept", "application/json");
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                RestResponse<Rootobject> response = client.Execute<Rootobject>(request) as RestResponse<Rootobject>;
+                IRestResponse<Rootobject> response = client.Execute<Rootobject>(request);
 
                 if (response.ErrorException != null)
                 {
@@ -174,7 +174,7 @@ namespace INEGI_DAL
                 request.AddHeader("Cache-Control", "no-cache");
                 request.AddHeader("Accept", "application/json");
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                RestResponse<Rootobject> response = client.Execute<Rootobject>(request) as RestResponse<Rootobject>;
+                IRestResponse<Rootobject> response = client.Execute<Rootobject>(request);
 
                 if (response.ErrorException != null)
                 {
@@ -217,7 +217,7 @@ namespace INEGI_DAL
                 request.AddHeader("Cache-Control", "no-cache");
                 request.AddHeader("Accept", "application/json");
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                RestResponse<RootobjectSingle> response = client.Execute<RootobjectSingle>(request) as RestResponse<RootobjectSingle>;
+                IRestResponse<RootobjectSingle> response = client.Execute<RootobjectSingle>(request);
 
                 if (response.ErrorException != null)
                 {
@@ -260,7 +260,7 @@ namespace INEGI_DAL
                 request.AddHeader("Cache-Control", "no-cache");
                 request.AddHeader("Accept", "application/json");
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                RestResponse<Rootobject> response = client.Execute<Rootobject>(request) as RestResponse<Rootobject>;
+                IRestResponse<Rootobject> response = client.Execute<Rootobject>(request);
 
                 if (response.ErrorException != null)
                 {
